@@ -47,7 +47,7 @@ public class PassengerDatabase : ScriptableObject
 
     /// <summary>
     /// Takes the first passenger in shuffled order whose start station is unknown or current and
-    /// whose destination is not the current station.
+    /// whose destination is not the current station. Logs an error and returns null when none fits.
     /// </summary>
     public PassengerData GetRandomPassengerData()
     {
@@ -65,7 +65,7 @@ public class PassengerDatabase : ScriptableObject
                 if (currentIndex >= passengerOrder.Length)
                 {
                     Debug.LogError("No passengers available to spawn");
-                    break;
+                    return null;
                 }
 
                 continue;
