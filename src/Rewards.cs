@@ -27,12 +27,11 @@ public class Rewards : ScriptableObject
     [SerializeField] GameObject itemPrefab;
 
     /// <summary>
-    /// A negative tier, or more than two defined rewards, replaces the requested tier with a random
-    /// one.
+    /// A tier outside the rewards held is replaced with a random one.
     /// </summary>
     public Reward GetReward(int tier)
     {
-        if (tier < 0 || reward.Length > 2)
+        if (tier < 0 || tier >= reward.Length)
         {
             tier = Random.Range(0, reward.Length);
         }
