@@ -36,7 +36,7 @@ public class TrainUpgradeInterface : MonoBehaviour
 				{
 					reqImage[i].gameObject.SetActive(false);
 					description.gameObject.SetActive(false);
-					return;
+					continue;
 				}
 
 				description.text = upgradeData[nextLevel].description;
