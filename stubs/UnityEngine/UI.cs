@@ -86,13 +86,14 @@ namespace UnityEngine.UI
 
         public ToggleGroup group { get => m_Group; set => m_Group = value; }
 
-        /// <summary>A change turns the group's other toggles off first, then tells the listeners.</summary>
+        /// <summary>A change turns the group's other toggles off first, then tells the listeners;
+        /// the group's last toggle that is on stays on.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
             set
             {
-                if (m_IsOn == value) return;
+                if (m_IsOn == value || !value && m_Group != null && !m_Group.OthersOn(this)) return;
                 m_IsOn = value;
                 if (value && m_Group != null) m_Group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
@@ -104,8 +105,11 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) => isOn = !isOn;
     }
 
+    /// <summary>Keeps one toggle of the group on.</summary>
     public class ToggleGroup : UIBehaviour
     {
+        internal bool OthersOn(Toggle toggle) => FindObjectsOfType<Toggle>().Any(t => t.group == this && t != toggle && t.isOn);
+
         internal void NotifyToggleOn(Toggle toggle)
         {
             foreach (var other in FindObjectsOfType<Toggle>().Where(t => t.group == this && t != toggle)) other.isOn = false;
