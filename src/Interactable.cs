@@ -223,7 +223,9 @@ public class Interactable : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
     public void CreateReward(ItemSpecs rewardSpecs)
     {
-        // A null reward is skipped silently.
+        // Every roll shows its popup at the object; a null reward shows "Nothing found..." and
+        // gives no item.
+        Instantiate(scavengeInfoPrefab, transform.position, Quaternion.identity, UI.Instance.transform).GetComponent<ScavengeInfo>().Init(rewardSpecs);
         if (rewardSpecs == null) { return; }
         var itemObject = Instantiate(itemPrefab, transform.position, Quaternion.identity, Inventory.Instance.transform);
         var item = itemObject.GetComponent<Item>();
