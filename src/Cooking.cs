@@ -106,7 +106,7 @@ public class Cooking : MonoBehaviour
         {
             for (int i = availableIngredients.Length; i < buttons.Length; i++)
             {
-                Destroy(buttons[i]);
+                Destroy(buttons[i].gameObject);
             }
         }
     }
