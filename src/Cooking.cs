@@ -148,6 +148,7 @@ public class Cooking : MonoBehaviour
         newItem.InitializeItem(food);
 
         Inventory.Instance.AddItem(newItem);
+        AchievementManager.CookedItem(food.itemName);
 
         // Remove the ingredients
         for (int i = 0; i < ingredientSlot.Length; i++)
