@@ -235,8 +235,8 @@ public class Cooking : MonoBehaviour
 
     private void UpdateIngredientButtons()
     {
-        // Update ingredient buttons
-        for (int i = 0; i < itemButtons.Count; i++)
+        // Update ingredient buttons, backwards as a button with a used-up item leaves the list
+        for (int i = itemButtons.Count - 1; i >= 0; i--)
         {
             if(itemButtons != null)
             {
