@@ -106,7 +106,7 @@ public class Cooking : MonoBehaviour
         {
             for (int i = availableIngredients.Length; i < buttons.Length; i++)
             {
-                Destroy(buttons[i]);
+                Destroy(buttons[i].gameObject);
             }
         }
     }
@@ -148,6 +148,7 @@ public class Cooking : MonoBehaviour
         newItem.InitializeItem(food);
 
         Inventory.Instance.AddItem(newItem);
+        AchievementManager.CookedItem(food.itemName);
 
         // Remove the ingredients
         for (int i = 0; i < ingredientSlot.Length; i++)
@@ -234,8 +235,8 @@ public class Cooking : MonoBehaviour
 
     private void UpdateIngredientButtons()
     {
-        // Update ingredient buttons
-        for (int i = 0; i < itemButtons.Count; i++)
+        // Update ingredient buttons, backwards as a button with a used-up item leaves the list
+        for (int i = itemButtons.Count - 1; i >= 0; i--)
         {
             if(itemButtons != null)
             {
