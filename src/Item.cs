@@ -19,8 +19,8 @@ public class Item : MonoBehaviour, IPointerClickHandler
 
     public delegate void ItemDestroyed();
     /// <summary>
-    /// An event, not Unity's OnDestroy message. Raised when a unit is used up and when the item
-    /// leaves the game, so that whatever holds it, such as a pot slot, lets it go.
+    /// An event, not Unity's OnDestroy message. Whatever holds the item, such as a pot slot, lets
+    /// it go: the first holder when a unit is used up, every holder when the item leaves the game.
     /// </summary>
     public event ItemDestroyed OnDestroy;
 
@@ -51,7 +51,8 @@ public class Item : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Uses up one unit. The last unit destroys the item.
+    /// Uses up one unit, so a stack put in the pot twice gives two. The last unit destroys the
+    /// item.
     /// </summary>
     public void RemoveItem()
     {
@@ -67,7 +68,7 @@ public class Item : MonoBehaviour, IPointerClickHandler
 
         if (OnDestroy != null)
         {
-            OnDestroy();
+            ((ItemDestroyed)OnDestroy.GetInvocationList()[0])();
         }
     }
 

@@ -98,13 +98,14 @@ public class CookingTests : GameTest
     public void ButtonsFollowTheIngredientsHeld()
     {
         Open();
-        Put("PC");
+        Put("PPC");
         Cook();
+        Assert.Equal("1,1,1", Texts);
         Put("CO");
         Cook();
-        Assert.Equal("2", Texts);
+        Assert.Equal("1", Texts);
         c.gameObject.SetActive(false);
-        Inventory.Instance.RemoveItem(1, 2);
+        Inventory.Instance.RemoveItem(1, 1);
         c.gameObject.SetActive(true);
         Host.Step();
         Assert.Equal(0, c.transform.Find("Buttons").childCount);
