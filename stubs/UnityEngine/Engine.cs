@@ -139,15 +139,14 @@ namespace UnityEngine
 
             var map = new Dictionary<Object, Object>();
             var clone = CloneTree(source, map);
-            clone.name = source.name + "(Clone)";
-            clone.transform.localPosition = source.transform.localPosition;
-            clone.transform.parentValue = parent;
-            parent?.children.Add(clone.transform);
-            if (setPosition) clone.transform.position = position;
             foreach (var pair in map)
             {
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map);
             }
+            clone.name = source.name + "(Clone)";
+            clone.transform.parentValue = parent;
+            parent?.children.Add(clone.transform);
+            if (setPosition) clone.transform.position = position;
             Refresh(clone);
             return (T)map[original];
         }
