@@ -131,28 +131,11 @@ namespace Steamworks
         }
 
         /// <summary>
-        /// "name" and "desc" come from what the host registered (the API name and "" otherwise),
-        /// "hidden" is "0", any other key "".
+        /// No display texts are registered here: "name" is the API name, any other key "".
         /// </summary>
         public static string GetAchievementDisplayAttribute(string pchName, string pchKey)
         {
-            if (!DefineAchievement(pchName))
-            {
-                return string.Empty;
-            }
-            string[] display;
-            SteamState.AchievementDisplay.TryGetValue(pchName, out display);
-            switch (pchKey)
-            {
-                case "name":
-                    return display != null ? display[0] : pchName;
-                case "desc":
-                    return display != null ? display[1] : string.Empty;
-                case "hidden":
-                    return "0";
-                default:
-                    return string.Empty;
-            }
+            return DefineAchievement(pchName) && pchKey == "name" ? pchName : string.Empty;
         }
 
         /// <summary>

@@ -55,7 +55,6 @@ namespace Steamworks
         internal static bool Initialized;
         internal static readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
         internal static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
-        internal static readonly Dictionary<string, string[]> AchievementDisplay = new Dictionary<string, string[]>();
         internal static readonly List<string> UnstoredUnlocks = new List<string>();
         internal static readonly List<Board> Boards = new List<Board>();
         internal static readonly List<KeyValuePair<LeaderboardEntry_t, int[]>[]> Downloads = new List<KeyValuePair<LeaderboardEntry_t, int[]>[]>();
@@ -81,7 +80,6 @@ namespace Steamworks
             Initialized = false;
             Stats.Clear();
             Achievements.Clear();
-            AchievementDisplay.Clear();
             UnstoredUnlocks.Clear();
             Boards.Clear();
             Downloads.Clear();

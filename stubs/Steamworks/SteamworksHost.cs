@@ -17,24 +17,6 @@ namespace Steamworks
         }
 
         /// <summary>
-        /// True between a successful SteamAPI.Init and SteamAPI.Shutdown.
-        /// </summary>
-        public static bool Initialized
-        {
-            get { return SteamState.Initialized; }
-        }
-
-        public static uint AppId
-        {
-            get { return SteamState.AppId; }
-        }
-
-        public static ulong UserSteamId
-        {
-            get { return SteamState.UserId; }
-        }
-
-        /// <summary>
         /// The user's stats by name. The host may read, seed or change them.
         /// </summary>
         public static IDictionary<string, int> Stats
@@ -57,14 +39,6 @@ namespace Steamworks
         public static int PendingCallbacks
         {
             get { return SteamState.PendingCount; }
-        }
-
-        /// <summary>
-        /// Registers the display name and description that GetAchievementDisplayAttribute answers.
-        /// </summary>
-        public static void SetAchievementDisplay(string apiName, string displayName, string description)
-        {
-            SteamState.AchievementDisplay[apiName] = new[] { displayName, description };
         }
 
         /// <summary>

@@ -22,10 +22,6 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        /// <summary>Not Unity's: the triggers set so far, for the host to read.</summary>
-        public readonly List<int> triggersSet = new List<int>();
-        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-
         public static int StringToHash(string name)
         {
             unchecked
@@ -36,11 +32,8 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(int id) => triggersSet.Add(id);
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetBool(int id, bool value) => bools[id] = value;
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-        public bool GetBool(string name) => bools.TryGetValue(StringToHash(name), out var v) && v;
+        /// <summary>No animation plays in the stand-in.</summary>
+        public void SetTrigger(int id) { }
     }
 
     public sealed class AudioSource : Behaviour
@@ -52,16 +45,7 @@ namespace UnityEngine
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool isPlaying { get; private set; }
 
-        /// <summary>Not Unity's: how many times Play was called, for the host to read.</summary>
-        public int playCount { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-            playCount++;
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Play() => isPlaying = true;
     }
 
     public class Renderer : Component

@@ -87,7 +87,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     if (IsSerializable(f.FieldType)) yield return f;
                 }
@@ -104,7 +104,7 @@ namespace UnityEngine
         }
 
         static bool IsPlainSerializable(Type t) =>
-            t.IsSerializable && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
+            t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
             && !typeof(Object).IsAssignableFrom(t) && t.Namespace != "System" && !(t.Namespace ?? "").StartsWith("System.");
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);

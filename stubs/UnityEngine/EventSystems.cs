@@ -28,12 +28,9 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem eventSystem;
-
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+        public BaseEventData(EventSystem eventSystem) { }
 
         public bool used { get; private set; }
-        public GameObject selectedObject => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
 
         public void Use() => used = true;
         public virtual void Reset() => used = false;

@@ -200,12 +200,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine coroutine)
-        {
-            coroutine.done = true;
-            coroutines.Remove(coroutine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var coroutine in coroutines) coroutine.done = true;
@@ -213,19 +207,9 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+    public class ScriptableObject : Object { }
 
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var asset = Engine.CreateAsset(type);
-            Engine.Load(asset);
-            return asset;
-        }
-    }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] private Vector3 m_LocalPosition;
         [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
@@ -276,8 +260,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += translation;
 
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     /// <summary>A Transform with a size; the pivot is its centre.</summary>
@@ -286,8 +268,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
 
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-
-        public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
 
         internal bool Contains(Vector2 point) =>
             Mathf.Abs(point.x - position.x) <= m_SizeDelta.x / 2 && Mathf.Abs(point.y - position.y) <= m_SizeDelta.y / 2;

@@ -47,7 +47,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetMouseButtonDown(int button) => down.Contains("mouse " + button);
-        public static bool GetMouseButton(int button) => held.Contains("mouse " + button);
 
         internal static void Press(string name)
         {

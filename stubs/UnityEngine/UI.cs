@@ -40,17 +40,14 @@ namespace UnityEngine.UI
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
-        /// <summary>Not Unity's: whether this control holds the selection, for the host to read.</summary>
-        public bool isSelected { get; private set; }
-
         public virtual void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
-        public virtual void OnSelect(BaseEventData eventData) => isSelected = true;
+        public virtual void OnSelect(BaseEventData eventData) { }
 
-        public virtual void OnDeselect(BaseEventData eventData) => isSelected = false;
+        public virtual void OnDeselect(BaseEventData eventData) { }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
@@ -181,13 +178,11 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public float minValue { get => m_MinValue; set => m_MinValue = value; }
         public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
-        public bool wholeNumbers { get => m_WholeNumbers; set => m_WholeNumbers = value; }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public float value
@@ -196,17 +191,16 @@ namespace UnityEngine.UI
             set
             {
                 value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-                if (m_WholeNumbers) value = (float)Math.Round(value);
                 if (m_Value == value) return;
                 m_Value = value;
                 m_OnValueChanged.Invoke(value);
             }
         }
 
-        /// <summary>Left and right step by a tenth of the range, or by one for whole numbers.</summary>
+        /// <summary>Left and right step by a tenth of the range.</summary>
         public virtual void OnMove(AxisEventData eventData)
         {
-            float step = m_WholeNumbers ? 1 : (m_MaxValue - m_MinValue) * 0.1f;
+            float step = (m_MaxValue - m_MinValue) * 0.1f;
             if (eventData.moveDir == MoveDirection.Left) value -= step;
             else if (eventData.moveDir == MoveDirection.Right) value += step;
         }
