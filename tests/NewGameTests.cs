@@ -8,21 +8,12 @@ public class NewGameTests : GameTest
     [Fact]
     public void CreateWritesThePlayerToTheTrainAndSaves()
     {
-        Host.AddResource("Trains/Steamer", Scene.TrainData("Steamer"));
-        Host.AddResource("Trains/Diesel", Scene.TrainData("Diesel"));
-        var root = Scene.Root();
-        Scene.World(root, "Oakridge", "Millbrook", "Pinecrest");
-        Scene.Inventory(root, 4, Scene.Upgrades(4));
-        var screen = Scene.NewGameScreen(root);
-        root.SetActive(true);
-        Host.Step();
-
+        var screen = Screen();
         screen.nameField.text = "Ada";
         Host.Click(screen.femaleToggle.gameObject);
         screen.locationDropdown.value = 2;
         screen.engineDropdown.value = 1;
-        Host.Click(screen.transform.Find("Create").gameObject);
-        Host.Step();
+        Create(screen);
 
         Assert.Equal("Ada", Train.playerName);
         Assert.Equal(Train.PlayerGender.Female, Train.playerGender);
@@ -35,6 +26,7 @@ public class NewGameTests : GameTest
     static CharacterCreation Screen(params string[] preset)
     {
         Host.AddResource("Trains/Steamer", Scene.TrainData("Steamer"));
+        Host.AddResource("Trains/Diesel", Scene.TrainData("Diesel"));
         var root = Scene.Root();
         Scene.World(root, "Oakridge", "Millbrook", "Pinecrest");
         Scene.Inventory(root, 4, Scene.Upgrades(4));
