@@ -14,6 +14,15 @@ public class IngredientSlot : MonoBehaviour, IPointerDownHandler {
     public Item Item { get { return item; } }
     // Getter ended
 
+    void OnEnable()
+    {
+        if (item != null)
+        {
+            // The pair of OnDisable: the held item's subscription comes back with the slot.
+            item.OnDestroy += ClearSlot;
+        }
+    }
+
     void OnDisable()
     {
         if (item != null)
@@ -41,6 +50,11 @@ public class IngredientSlot : MonoBehaviour, IPointerDownHandler {
         }
         else
         {
+            // The replaced item no longer clears this slot.
+            if (this.item != null)
+            {
+                this.item.OnDestroy -= ClearSlot;
+            }
             this.item = item;
             itemImage.sprite = this.item.ItemSpecs.itemSprite;
             item.OnDestroy += ClearSlot;

@@ -95,6 +95,23 @@ public class CookingTests : GameTest
     }
 
     [Fact]
+    public void CookEmptiesThePotAfterAHiddenPanelAndAReplacedSlot()
+    {
+        Open();
+        Put("CO");
+        c.gameObject.SetActive(false);
+        c.gameObject.SetActive(true);
+        Host.Step();
+        Cook();
+        Assert.Equal(("---", 0, "Potato x3, Carrot x1, Soup x1"), (Pot, c.GetComponentsInChildren<IngredientSlot>().Length, Scene.Contents()));
+        Put("PCPC"); // the last slot's Potato is replaced by the Carrot
+        foreach (var s in c.GetComponentsInChildren<IngredientSlot>()) { Host.PressMouse(1); Host.Click(s.gameObject); }
+        Put("PC");
+        Cook();
+        Assert.Equal(("---", 0, "Potato x2, Stew x1, Soup x1"), (Pot, c.GetComponentsInChildren<IngredientSlot>().Length, Scene.Contents()));
+    }
+
+    [Fact]
     public void ButtonsFollowTheIngredientsHeld()
     {
         Open();
