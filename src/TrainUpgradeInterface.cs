@@ -42,8 +42,9 @@ public class TrainUpgradeInterface : MonoBehaviour
 				description.text = upgradeData[nextLevel].description;
 
 				if (upgradeData[nextLevel].upgradeItems == null) return;
-				// Requirement slots past the next level's item count are left as they are.
-				if (i >= upgradeData[nextLevel].upgradeItems.Length) return;
+				// Requirement slots past the next level's item count are hidden.
+				reqImage[i].gameObject.SetActive(i < upgradeData[nextLevel].upgradeItems.Length);
+				if (i >= upgradeData[nextLevel].upgradeItems.Length) continue;
 
 				var upgradeItem = upgradeData[nextLevel].upgradeItems[i];
 

@@ -8,6 +8,7 @@ public class CraftingTests : GameTest
     readonly ItemSpecs wood, scrap, cloth, axe, torch;
     readonly GameObject prefab, other;
     readonly CraftingInterface window;
+    readonly TrainUpgradeData.UpgradeLvl[] levels;
 
     public CraftingTests()
     {
@@ -15,7 +16,7 @@ public class CraftingTests : GameTest
         axe = Scene.Item(4, "Axe", false); torch = Scene.Item(5, "Torch", true);
         prefab = Scene.ItemPrefab();
         TrainUpgradeData.UpgradeLvl L(int n, params (ItemSpecs i, int q)[] c) => new() { upgradeAmount = n, description = "L" + n, upgradeItems = c.Select(x => new TrainUpgradeData.UpgradeItems { item = x.i, quantity = x.q }).ToArray() };
-        var levels = new[] { L(4), L(5, (scrap, 2), (wood, 1)), L(6, (scrap, 3), (wood, 1)) };
+        levels = new[] { L(4), L(5, (scrap, 2), (wood, 1)), L(6, (scrap, 3), (wood, 1)) };
         var data = Host.Asset<TrainUpgradeData>(d => d.engineUpgrade = d.cartUpgrade = d.inventoryUpgrade = levels);
         var root = Scene.Root();
         Scene.World(root, "Oakridge");
@@ -133,6 +134,21 @@ public class CraftingTests : GameTest
         Assert.Equal((2, 1, 2), (Train.Instance.EngineLevel, Held(wood), Held(scrap)));
         Assert.True(AchievementManager.MaxedFuel);
         Assert.DoesNotContain(new[] { "Req0", "Req1", "Text" }, n => Find("Upgrade/Engine/" + n).activeSelf);
+    }
+
+    [Theory]
+    [InlineData(2, 1)] // the next level needs fewer items than the one before
+    [InlineData(1, 2)]
+    public void RowsShowOnlyTheNextLevelsNeeds(int firstItems, int secondItems)
+    {
+        levels[1].upgradeItems = levels[1].upgradeItems.Take(firstItems).ToArray();
+        levels[2].upgradeItems = levels[2].upgradeItems.Take(secondItems).ToArray();
+        Give(scrap, 2); Give(wood, 1);
+        Open();
+        Click("upgradeToggle");
+        Assert.Equal(firstItems == 2, Find("Upgrade/Engine/Req1").activeSelf);
+        Click("Upgrade/Engine/Up");
+        Assert.Equal((1, secondItems == 2), (Train.Instance.EngineLevel, Find("Upgrade/Engine/Req1").activeSelf));
     }
 
     [Theory]
