@@ -89,7 +89,7 @@ public class EndingSequence : MonoBehaviour
 		while (timer < sequenceTime)
 		{
 			timer += Time.deltaTime;
-			float timeRatio = (timer / sequenceTime) - 2;
+			float timeRatio = timer / (sequenceTime - 2);
 			scrollbar.value = Mathf.Lerp(0, 1, timeRatio);
 
 			for (int i = 0; i < bw.Length; i++)

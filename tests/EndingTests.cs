@@ -28,6 +28,7 @@ public class EndingTests : GameTest
         e.creditsPrefab.GetComponent<CreditsSequence>().creditsMusic = creditsClip;
         e.endingMusic = endClip;
         e.scrollbar = Scene.Add<Scrollbar>(go, "Scroll");
+        e.bw = new[] { Host.Child(go, "BW", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>() };
         root.SetActive(true);
         Train.Instance.savedPassengers.AddRange(saved);
         go.SetActive(true);
@@ -51,7 +52,12 @@ public class EndingTests : GameTest
         Assert.Equal(PlayState.Playing, e.GetComponent<PlayableDirector>().state);
         Host.RunFor(2);
         Assert.Same(endClip, music.clip);
-        Host.RunFor(3);
+        // The list scrolls and the grey layer fades over all but the last two of the 4.5 seconds.
+        Assert.Equal((0.8, 0.2), (System.Math.Round(e.scrollbar.value, 2), System.Math.Round(e.bw[0].color.a, 2)));
+        Host.RunFor(1);
+        Assert.Equal((1f, 0f), (e.scrollbar.value, e.bw[0].color.a));
+        Assert.Empty(Credits());
+        Host.RunFor(2);
         Assert.Single(Credits());
         Host.RunFor(2);
         Assert.Same(creditsClip, music.clip);
