@@ -767,7 +767,7 @@ public class SteamAchievements : MonoBehaviour {
 		//After the score is uploaded we need to call Download leaderboard entries to get the leaderboard
 
 		//parameters: SteamLeaderboard_t , ELEaderboardDataRequest , start , end
-		SteamUserStats.DownloadLeaderboardEntries(m_SteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, 0, 100);
+		OnLeaderboardScoresDownloadedCallResult.Set(SteamUserStats.DownloadLeaderboardEntries(m_SteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, 0, 100));
 
 	}
 

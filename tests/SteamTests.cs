@@ -21,6 +21,7 @@ public class SteamTests : GameTest
     public void CraftAndRescuesUnlockAndTheScoreReachesTheBoard()
     {
         SteamworksHost.SetLeaderboardScore("Levels Completed", 1, 7);
+        SteamworksHost.SetLeaderboardScore("Levels Completed", 2, 20);
         var wood = Scene.Item(1, "Wood", true);
         var prefab = Scene.ItemPrefab();
         var root = Scene.Root();
@@ -42,11 +43,16 @@ public class SteamTests : GameTest
         Host.Steps(2);
         Host.ClearGui();
         steam.Render();
+        steam.GetLeaderboard();
+        Host.Step();
+        var entries = Host.Get<SteamLeaderboardEntries_t>(steam, "m_SteamLeaderboardEntries");
+        var aroundUser = Enumerable.Range(0, 3).Select(i => SteamUserStats.GetDownloadedLeaderboardEntry(entries, i, out var entry, null, 0) ? entry.m_nScore : -1);
 
         Assert.Equal("SelflessIndividual,LiberatorOfThePeople,TopCraftsman", Unlocked());
-        Assert.Equal(new[] { 12, 7 }, SteamworksHost.LeaderboardEntries("Levels Completed").Select(e => e.m_nScore));
+        Assert.Equal(new[] { 20, 12, 7 }, SteamworksHost.LeaderboardEntries("Levels Completed").Select(e => e.m_nScore));
         Assert.Contains("m_SteamLeaderboardEntries: 1", Host.GuiLabels);
-        Assert.Contains("GetLeaderboardEntryCount(m_SteamLeaderboard) : 2", Host.GuiLabels);
+        Assert.Contains("GetLeaderboardEntryCount(m_SteamLeaderboard) : 3", Host.GuiLabels);
+        Assert.Equal(new[] { 12, 7, -1 }, aroundUser); // the user's rank and the ranks after it
     }
 
     [Theory]
