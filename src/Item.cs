@@ -127,7 +127,11 @@ public class Item : MonoBehaviour, IPointerClickHandler
             yield return null;
         }
 
-        Inventory.Instance.AddItem(this);
+        // A slot taken meanwhile means the item is lost on arrival: the player is told.
+        if (!Inventory.Instance.AddItem(this))
+        {
+            UI.Instance.ShowFadingMessage("Inventory is full!", FadingMessage.MessageType.Negative);
+        }
     }
 
     public void OnPointerClick(PointerEventData eventData)

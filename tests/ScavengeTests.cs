@@ -154,17 +154,20 @@ public class ScavengeTests : GameTest
         Assert.True(Object.FindObjectsOfType<ParticleSystem>().Single().isPlaying);
     }
 
-    [Fact]
-    public void FullInventoryLosesTheReward()
+    [Theory]
+    [InlineData(6, 1)]
+    [InlineData(5, 2)] // both fly to the last free slot, and the second is lost on arrival
+    public void FullInventoryLosesTheReward(int held, int rewards)
     {
-        Scene.Give(items, gem, 6);
+        Scene.Give(items, gem, held);
         var crate = Obj("Crate", new ItemSpecs[0], gem);
+        crate.minRewardQuantity = crate.maxRewardQuantity = rewards;
         crate.gameObject.AddComponent<Destructible>();
         Host.Click(crate.gameObject);
         Host.RunFor(1);
 
         Assert.Equal(6, Inventory.Instance.ContainsItem(2));
-        Assert.Equal(new[] { "+ Gem" }, Texts<ScavengeInfo>());
+        Assert.Equal(Enumerable.Repeat("+ Gem", rewards), Texts<ScavengeInfo>());
         Assert.Contains("Inventory is full!", Texts<FadingMessage>());
         Assert.True(crate == null);
     }
