@@ -82,9 +82,8 @@ public class Crafting : MonoBehaviour
 
     void Update()
     {
-        // GetButton is true every frame while Submit is held, so crafting repeats until a check
-        // fails.
-        if (GameInput.JoystickEnabled && Input.GetButton("Submit"))
+        // GetButtonDown is true only in the frame of the press, so one press crafts once.
+        if (GameInput.JoystickEnabled && Input.GetButtonDown("Submit"))
         {
             CraftItem();
         }

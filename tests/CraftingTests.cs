@@ -58,6 +58,15 @@ public class CraftingTests : GameTest
         Click("Crafting/Craft");
         Assert.Equal("Wood x1, Axe x1", Scene.Contents());
         Assert.Contains("Axe", AchievementManager.itemsCrafted);
+
+        // A joystick Submit held over several frames crafts once.
+        Give(wood, 2); Give(cloth, 4);
+        Host.Click(Recipe(1).gameObject);
+        GameInput.JoystickEnabled = true;
+        Host.Hold("Submit", true);
+        Host.Press("Submit");
+        Host.Steps(3);
+        Assert.Equal(1, Held(torch));
     }
 
     [Fact]
