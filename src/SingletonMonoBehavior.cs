@@ -27,7 +27,10 @@ public class SingletonMonoBehavior<T> : MonoBehaviour where T : Component
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
 }

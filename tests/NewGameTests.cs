@@ -9,6 +9,9 @@ public class NewGameTests : GameTest
     public void CreateWritesThePlayerToTheTrainAndSaves()
     {
         var screen = Screen();
+        // A second train wakes and destroys itself; the first one stays the train.
+        Scene.Add<Train>(screen.transform.parent.gameObject, "Duplicate");
+        Host.Step();
         screen.nameField.text = "Ada";
         Host.Click(screen.femaleToggle.gameObject);
         screen.locationDropdown.value = 2;
