@@ -17,9 +17,15 @@ public class Window : Interactable
             return false;
         }
 
+        // A refused scavenge (already open, wrong tool, a minigame started) counts nothing.
+        if (!base.Interact(tool))
+        {
+            return false;
+        }
+
         // Shards appear only when the base scavenge succeeded. The particle shape is scaled to the
         // collider so the shards cover the window.
-        if (base.Interact(tool) && windowShardsPrefab != null)
+        if (windowShardsPrefab != null)
         {
             // The z of -0.1 offsets the shards from the window's depth.
             Vector3 spawnPosition = new Vector3(transform.position.x, transform.position.y, -0.1f);

@@ -152,6 +152,10 @@ public class ScavengeTests : GameTest
         Host.Click(window.gameObject);
         Assert.True(window.Open);
         Assert.True(Object.FindObjectsOfType<ParticleSystem>().Single().isPlaying);
+
+        AchievementManager.citiesScavenged.Clear();
+        Assert.False(window.Interact(null));
+        Assert.Empty(AchievementManager.citiesScavenged);
     }
 
     [Theory]
