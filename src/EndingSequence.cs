@@ -105,9 +105,10 @@ public class EndingSequence : MonoBehaviour
 
 	private bool CloseSequence()
 	{
-		// Stops Sequence so a skip cannot lead to a second CloseSequence call and a second credits
-		// instance.
+		// Stops Sequence and lets go of Escape, so neither a skip nor a later Escape can lead to a
+		// second CloseSequence call and a second credits instance.
 		StopAllCoroutines();
+		GameController.OnEscape -= CloseSequence;
 
 		var credits = Instantiate(creditsPrefab).GetComponent<CreditsSequence>();
 		// The menu loads only once the credits close.

@@ -90,6 +90,8 @@ public class EndingTests : GameTest
         Escape(2);
         Assert.Empty(Credits());
         Assert.Equal("MainMenu", Host.LoadedScene);
+        Escape();
+        Assert.Empty(Credits());
     }
 
     [Fact]
