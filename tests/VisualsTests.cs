@@ -114,6 +114,8 @@ public class VisualsTests : GameTest
         Assert.Equal(1, clicks);
         Assert.True(GameInput.hover);
         Assert.Same(button.gameObject, Selected);
+        Point(100, "Submit");
+        Assert.Equal(2, clicks);
         Point(500, "Submit");
         Point(500, null, 1);
         Assert.Equal(0.01f, bar.value, 4);

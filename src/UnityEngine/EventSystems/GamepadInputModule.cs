@@ -159,7 +159,8 @@ namespace UnityEngine.EventSystems
 				if (Input.GetButtonDown(m_SubmitButton))
 				{
 					// The previous selection is dropped before the press, so only the pressed
-					// object ends up selected.
+					// object ends up selected. It already took this Submit as a submit event.
+					var submitted = eventSystem.currentSelectedGameObject;
 					ClearSelection();
 
 					// Begin drag
@@ -176,7 +177,7 @@ namespace UnityEngine.EventSystems
 						// The press goes to the nearest pointer-down handler up the hierarchy. If
 						// none exists, the click handler becomes the press target. When a down
 						// handler is found, the click is sent in the same frame, so one Submit is
-						// a complete click.
+						// a complete click, unless the target is the selection that took the submit.
 						var newPressed = ExecuteEvents.ExecuteHierarchy(currentPressed, pointerEvent, ExecuteEvents.pointerDownHandler);
 
 						if (newPressed == null)
@@ -189,7 +190,8 @@ namespace UnityEngine.EventSystems
 						else
 						{
 							currentPressed = newPressed;
-							ExecuteEvents.Execute(newPressed, pointerEvent, ExecuteEvents.pointerClickHandler);
+							if (newPressed != submitted)
+								ExecuteEvents.Execute(newPressed, pointerEvent, ExecuteEvents.pointerClickHandler);
 						}
 
 						if (newPressed != null)
