@@ -10,6 +10,15 @@ public class ClickOnly : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData) => clicks++;
 }
 
+public class DragOnly : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerUpHandler
+{
+    public int drags, ends, ups;
+    public void OnBeginDrag(PointerEventData eventData) { }
+    public void OnDrag(PointerEventData eventData) => drags++;
+    public void OnEndDrag(PointerEventData eventData) => ends++;
+    public void OnPointerUp(PointerEventData eventData) => ups++;
+}
+
 public class VisualsTests : GameTest
 {
     static Transform[] Strip(string preset, out GameObject go)
@@ -152,5 +161,17 @@ public class VisualsTests : GameTest
         Assert.Equal(1, target.clicks);
         Assert.Null(Selected);
         Assert.False(GameInput.hover);
+    }
+
+    [Fact]
+    public void ReleasingSubmitEndsTheLookDrag()
+    {
+        var panel = Panel();
+        var target = Control<DragOnly>(panel, 700);
+        Begin(panel);
+        Point(700, "Submit");
+        Point(600);
+        Point(500);
+        Assert.Equal((1, 1, 1), (target.drags, target.ends, target.ups));
     }
 }

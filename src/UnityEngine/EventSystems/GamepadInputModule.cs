@@ -202,7 +202,8 @@ namespace UnityEngine.EventSystems
 						}
 
 						// With look drag, a drag begins at the press and continues on every later
-						// frame. Sliders are skipped when useLookDragSlider is off.
+						// frame until Submit is released. Sliders are skipped when useLookDragSlider
+						// is off.
 						if (useLookDrag)
 						{
 							bool beginDrag = true;
@@ -235,6 +236,15 @@ namespace UnityEngine.EventSystems
 			else //just reset hover state to false
 			{
 				GameInput.hover = false;
+			}
+
+			// Releasing Submit ends the press and its drag.
+			if (currentPressed != null && !Input.GetButton(m_SubmitButton))
+			{
+				ExecuteEvents.Execute(currentPressed, pointerEvent, ExecuteEvents.pointerUpHandler);
+				if (currentDragging != null)
+					ExecuteEvents.Execute(currentDragging, pointerEvent, ExecuteEvents.endDragHandler);
+				currentPressed = currentDragging = null;
 			}
 
 			// drag handling
