@@ -112,6 +112,7 @@ public class PassengerDataTranslations : ScriptableObject
         public string language;
         public PassengerTranslation[] passengers;
 
+        [System.Serializable]
         public struct PassengerTranslation
         {
             public string name;
