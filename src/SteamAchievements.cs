@@ -273,6 +273,9 @@ public class SteamAchievements : MonoBehaviour {
 	/// overlay.
 	/// </summary>
 	public void StoreStats() {
+		if (!SteamManager.Initialized)
+			return; // Steamworks is not initialized
+
         SteamUserStats.SetStat("CompletedChapter", AchievementManager.CompletedChapter);
 	}
     /// <summary>
@@ -280,6 +283,9 @@ public class SteamAchievements : MonoBehaviour {
     /// Chapter is copied either way.
     /// </summary>
     public void LoadStats() {
+        if (!SteamManager.Initialized)
+            return; // Steamworks is not initialized
+
         int Chapter;
         SteamUserStats.GetStat("CompletedChapter", out Chapter);
         AchievementManager.CompletedChapter = Chapter;
@@ -291,6 +297,9 @@ public class SteamAchievements : MonoBehaviour {
 	/// call.
 	/// </summary>
 	public void CheckAchievements() {
+		if (!SteamManager.Initialized)
+			return; // Steamworks is not initialized
+
 		foreach (Achievement_t achievement in m_Achievements)
 		{
 			if (achievement.m_bAchieved)
@@ -764,6 +773,9 @@ public class SteamAchievements : MonoBehaviour {
 	/// user's own entry plus up to the 100 ranks after it, so at most 101 rows.
 	/// </summary>
 	public void GetLeaderboard() {
+		if (!SteamManager.Initialized)
+			return; // Steamworks is not initialized
+
 		//After the score is uploaded we need to call Download leaderboard entries to get the leaderboard
 
 		//parameters: SteamLeaderboard_t , ELEaderboardDataRequest , start , end

@@ -105,6 +105,10 @@ public class SteamTests : GameTest
         Host.Steps(2);
         AchievementManager.CompletedChapter = 5;
         steam.UploadScoreToLeaderboard();
+        steam.GetLeaderboard();
+        steam.LoadStats();
+        steam.CheckAchievements();
+        Assert.Equal(5, AchievementManager.CompletedChapter);
         steam.Render();
         Assert.Equal(new[] { "Steamworks not Initialized" }, Host.GuiLabels);
         Assert.Empty(SteamworksHost.Achievements);
