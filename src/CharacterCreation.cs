@@ -47,10 +47,10 @@ public class CharacterCreation : MonoBehaviour
         engineDropdown.AddOptions(trainNames);
 
         maleToggle.onValueChanged.AddListener(delegate {
-            SetGenderMale(maleToggle);
+            SetGenderMale(maleToggle.isOn);
         });
         femaleToggle.onValueChanged.AddListener(delegate {
-            SetGenderMale(!maleToggle);
+            SetGenderMale(!femaleToggle.isOn);
         });
         nameField.onValueChanged.AddListener(delegate {
             SetName(nameField.text);
