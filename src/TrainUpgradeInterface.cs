@@ -58,12 +58,11 @@ public class TrainUpgradeInterface : MonoBehaviour
 		public void UpdateProgressBar()
 		{
 			float fill;
-			var lvl = level;
 
 			// The bar fills by a tenth per level. For example, level 3 gives 0.3 and level 10
 			// fills it.
-			if (lvl <= 0) fill = 0;
-			else fill = (float)lvl / 10;
+			if (level <= 0) fill = 0;
+			else fill = (float)level / 10;
 
 			upgradeProgress.fillAmount = fill;
 		}
