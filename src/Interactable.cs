@@ -107,8 +107,8 @@ public class Interactable : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         // Interactable, and the selected tool is cleared.
         if (tool != null && tool.ItemSpecs == lockpick)
         {
-            LockpickingMinigame sMiniGame = Instantiate(lockpickMinigame).GetComponent<LockpickingMinigame>();
-            sMiniGame.Initialize(tool, this);
+            LockpickingMinigame lockMiniGame = Instantiate(lockpickMinigame).GetComponent<LockpickingMinigame>();
+            lockMiniGame.Initialize(tool, this);
             Inventory.Instance.SelectTool(null);
             return false;
         }
