@@ -49,10 +49,6 @@ public class SteamAchievements : MonoBehaviour {
 	private CallResult<LeaderboardScoreUploaded_t> OnLeaderboardScoreUploadedCallResult;
 	private CallResult<LeaderboardUGCSet_t> OnLeaderboardUGCSetCallResult;
 
-    public SteamAchievements()
-    {
-    }
-
     /// <summary>
     /// Null until the first Awake has run.
     /// </summary>
