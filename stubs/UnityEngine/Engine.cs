@@ -161,10 +161,7 @@ namespace UnityEngine
             map[source.transform] = clone.transform;
             foreach (var component in source.components.Where(x => !(x is Transform)))
             {
-                var copy = (Component)Activator.CreateInstance(component.GetType(), true);
-                copy.gameObject = clone;
-                clone.components.Add(copy);
-                map[component] = copy;
+                map[component] = CreateComponent(component.GetType(), clone);
             }
             foreach (var child in source.transform.children)
             {
